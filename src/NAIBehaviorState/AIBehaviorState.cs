@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using NTransition;
+using NAICondition;
 using NAIUtility;
 
 namespace NAIBehaviorState

@@ -68,6 +68,19 @@ namespace NPlayerCell
             this.handleInput();
         }
 
+		// Moves by the axes; a left click fires every held item
+		void handleInput()
+		{
+			moveInDirection(new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical")));
+			if (Input.GetMouseButtonDown(0))
+			{
+				for (int i = 0; i < CCounts.Items; i++)
+				{
+					cellItems[i].fire();
+				}
+			}
+		}
+
 		public void addCure (int cureAmt)
 		{
 			cureCount += cureAmt;

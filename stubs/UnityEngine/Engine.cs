@@ -32,7 +32,9 @@ namespace UnityEngine
 		// Forgets every object, level and input; tests start each scene from here.
 		public static void reset()
 		{
+			foreach (GameObject g in liveObjects().ToList()) g.destroyed = true;
 			roots.Clear();
+			Physics2D.touching.Clear();
 			destroyQueue.Clear();
 			coroutines.Clear();
 			levels.Clear();
@@ -74,7 +76,6 @@ namespace UnityEngine
 		{
 			frameCount++;
 			Time.time += Time.deltaTime;
-			Input.beginFrame();
 			foreach (MonoBehaviour b in behaviours().Where(b => b.enabled && !b.started).ToList())
 			{
 				b.started = true;
@@ -87,15 +88,14 @@ namespace UnityEngine
 			update("LateUpdate");
 			update("OnGUI");
 			foreach (Coroutine c in coroutines.Where(c => c.atEndOfFrame).ToList()) resume(c);
-			while (destroyQueue.Count > 0)
+			Input.endFrame();
+			// Destruction, then a pending level load; what the new level's Awake destroys goes at once.
+			while (destroyQueue.Count > 0 || pendingLevel >= 0)
 			{
 				var batch = destroyQueue.Distinct().ToList();
 				destroyQueue.Clear();
 				destroy(batch);
-			}
-			Input.endFrame();
-			if (pendingLevel >= 0)
-			{
+				if (destroyQueue.Count > 0 || pendingLevel < 0) continue;
 				int level = pendingLevel;
 				pendingLevel = -1;
 				loadLevel(level, true);
@@ -111,7 +111,7 @@ namespace UnityEngine
 		static void resume(Coroutine c)
 		{
 			if (c.owner == null || c.owner.gameObject.dying) coroutines.Remove(c);
-			else if (!c.done) c.step();
+			else if (coroutines.Contains(c)) c.step();
 		}
 
 		static void update(string message)
@@ -131,7 +131,7 @@ namespace UnityEngine
 
 		internal static IEnumerable<GameObject> liveObjects()
 		{
-			return roots.ToList().SelectMany(r => r.transform.selfAndDescendants()).Select(t => t.gameObject).Where(g => !g.destroyed);
+			return roots.Where(r => r.transform.parent == null).ToList().SelectMany(r => r.transform.selfAndDescendants()).Select(t => t.gameObject).Where(g => !g.destroyed);
 		}
 
 		internal static IEnumerable<Component> liveComponents()
@@ -201,6 +201,8 @@ namespace UnityEngine
 				: c is GUIText ? " \"" + ((GUIText)c).text + "\""
 				: c is AudioSource ? " " + ((AudioSource)c).clip + " volume=" + ((AudioSource)c).volume.ToString("F2")
 				: c is LineRenderer ? " " + string.Join(" to ", ((LineRenderer)c).positions)
+				: c is SpriteRenderer ? " " + ((SpriteRenderer)c).sprite
+				: c is Renderer ? " " + ((Renderer)c).material
 				: "";
 			string off = c is Behaviour && !((Behaviour)c).enabled ? " off" : "";
 			return c.GetType().Name + detail + off;
@@ -232,8 +234,6 @@ namespace UnityEngine
 			Array.Clear(heldBefore);
 			mousePosition = Vector3.zero;
 		}
-
-		internal static void beginFrame() { }
 
 		internal static void endFrame() { Array.Copy(held, heldBefore, held.Length); }
 

@@ -96,6 +96,7 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() where T : class { return gameObject.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : class { return gameObject.GetComponentsInChildren<T>(); }
+		public T GetComponentInChildren<T>() where T : class { return GetComponentsInChildren<T>().FirstOrDefault(); }
 		public bool CompareTag(string t) { return gameObject.CompareTag(t); }
 
 		public Rigidbody2D rigidbody2D { get { return gameObject.rigidbody2D; } }

@@ -18,6 +18,11 @@ namespace UnityEngine
 			c.step();
 			return c;
 		}
+
+		public void StopAllCoroutines()
+		{
+			Engine.coroutines.RemoveAll(c => c.owner == this);
+		}
 	}
 
 	public class YieldInstruction { }

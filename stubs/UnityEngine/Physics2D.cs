@@ -115,7 +115,7 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
-		static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+		internal static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
 		static IEnumerable<Collider2D> colliders()
 		{

@@ -92,6 +92,7 @@ namespace UnityEngine
 				Vector3 euler = eulerAngles;
 				Vector3 scale = lossyScale;
 				attach(value);
+				if (value == null && gameObject.inScene && !Engine.roots.Contains(gameObject)) Engine.roots.Add(gameObject);
 				position = pos;
 				eulerAngles = euler;
 				Vector3 ps = value != null ? value.lossyScale : Vector3.one;

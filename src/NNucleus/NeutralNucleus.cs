@@ -1,0 +1,6 @@
+namespace NNucleus
+{
+	public class NeutralNucleus : Nucleus
+	{
+	}
+}
