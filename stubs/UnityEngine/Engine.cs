@@ -32,7 +32,7 @@ namespace UnityEngine
 		// Forgets every object, level and input; tests start each scene from here.
 		public static void reset()
 		{
-			foreach (GameObject g in liveObjects().ToList()) g.destroyed = true;
+			foreach (Component c in liveComponents().ToList()) c.destroyed = c.gameObject.destroyed = true;
 			roots.Clear();
 			Physics2D.touching.Clear();
 			destroyQueue.Clear();
