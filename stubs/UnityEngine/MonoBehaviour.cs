@@ -39,7 +39,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal bool done;
 		internal bool atEndOfFrame;
 		internal float resumeAt;
 		internal int yieldFrame;
@@ -60,7 +59,6 @@ namespace UnityEngine
 			}
 			if (!more)
 			{
-				done = true;
 				Engine.coroutines.Remove(this);
 				return;
 			}

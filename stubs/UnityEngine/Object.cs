@@ -83,7 +83,7 @@ namespace UnityEngine
 
 		static GameObject copyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
 		{
-			var go = new GameObject(source.name, false);
+			var go = new GameObject(source.name);
 			go.tag = source.tag;
 			go.layer = source.layer;
 			map[source] = go;

@@ -14,7 +14,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		public void SetColor(string property, Color color) { colors[property] = color; }
-		public Color GetColor(string property) { return colors.TryGetValue(property, out Color c) ? c : Color.white; }
 	}
 
 	public class Renderer : Component

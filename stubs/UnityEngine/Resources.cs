@@ -27,7 +27,11 @@ namespace UnityEngine
 
 		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 
-		public static Object Load(string path, Type type) { return type.IsInstanceOfType(Load(path)) ? Load(path) : null; }
+		public static Object Load(string path, Type type)
+		{
+			Object asset = Load(path);
+			return type.IsInstanceOfType(asset) ? asset : null;
+		}
 
 		public static Object[] LoadAll(string path)
 		{

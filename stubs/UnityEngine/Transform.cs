@@ -30,7 +30,7 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
 		public Vector3 localEulerAngles { get { return wrap(localEuler); } set { localEuler = value; } }
-		public Quaternion localRotation { get { return Quaternion.Euler(localEulerAngles); } set { localEuler = value.eulerAngles; } }
+		public Quaternion localRotation { get { return Quaternion.Euler(localEulerAngles); } }
 
 		float worldAngle { get { return localEuler.z + (parentT != null ? parentT.worldAngle : 0); } }
 
