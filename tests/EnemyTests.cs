@@ -13,13 +13,6 @@ public class EnemyTests
 		return Play.get<Cell>(cell);
 	}
 
-	static GameObject spawn(string prefab, Vector3 at)
-	{
-		GameObject made = (GameObject)Object.Instantiate(Resources.Load(prefab));
-		made.transform.position = at;
-		return made;
-	}
-
 	static float distance(string a, string b)
 	{
 		return Vector3.Distance(Play.find(a).transform.position, Play.find(b).transform.position);
@@ -154,7 +147,7 @@ public class EnemyTests
 		Assert.NotEqual("AIBehaviorStateAttack", Play.state("InterCell"));
 		Assert.True(Play.find("InterCell").transform.position.y < -3.3f);
 
-		spawn("PickupSpike", Play.find("InterCell").transform.position);
+		Play.spawn("PickupSpike", Play.find("InterCell").transform.position);
 		Play.run(0.1f);
 		Assert.Equal(1, Play.get<Cell>("InterCell").getCounts().Spikes);
 		Assert.Equal("AIBehaviorStateAttack", Play.state("InterCell"));
@@ -203,7 +196,7 @@ public class EnemyTests
 		NonPlayerCell basic = (NonPlayerCell)start("BasicCell");
 		var manager = Play.get<eliminate_disease_win>("LevelManager");
 		int enemies = Play.field<int>(manager, "enemyCount");
-		spawn("CureBullet", new Vector3(19.5f, 0, 0)).rigidbody2D.velocity = new Vector2(10, 0);
+		Play.spawn("CureBullet", new Vector3(19.5f, 0, 0)).rigidbody2D.velocity = new Vector2(10, 0);
 		Play.run(0.3f);
 		Assert.Null(Play.find("CureBullet(Clone)"));
 		Assert.Equal(0, basic.getDCount());
@@ -215,7 +208,7 @@ public class EnemyTests
 	public void CureBulletThroughDiseaseBlobAddsACureToThePlayer()
 	{
 		Cell player = start("PlayerCell");
-		spawn("CureBullet", new Vector3(23.5f, 0.3f, 0)).rigidbody2D.velocity = new Vector2(10, 0);
+		Play.spawn("CureBullet", new Vector3(23.5f, 0.3f, 0)).rigidbody2D.velocity = new Vector2(10, 0);
 		Play.run(0.3f);
 		Assert.Equal(1, Play.field<int>(player, "cureCount"));
 		Assert.Null(Play.find("DiseaseBlob"));

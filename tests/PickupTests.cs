@@ -4,13 +4,6 @@ using Xunit;
 
 public class PickupTests
 {
-	static GameObject pickupOn(string prefab, Vector3 at)
-	{
-		var pickup = (GameObject)Object.Instantiate(Resources.Load(prefab));
-		pickup.transform.position = at;
-		return pickup;
-	}
-
 	[Fact]
 	public void PlayerTakesUpEachKindOfPickup()
 	{
@@ -52,7 +45,7 @@ public class PickupTests
 		var player = Play.get<NPlayerCell.PlayerCell>("PlayerCell");
 		for (int i = 0; i < 4; i++)
 		{
-			pickupOn("PickupSpike", player.transform.position);
+			Play.spawn("PickupSpike", player.transform.position);
 			Play.run(0.04f);
 		}
 		Assert.Equal(3, player.getCounts().Spikes);
@@ -87,8 +80,8 @@ public class PickupTests
 		Play.load("intro_8");
 		Play.run(0.02f);
 		var cell = Play.get<NCell.Cell>("SpikedCell");
-		pickupOn("PickupFlagella", cell.transform.position);
-		pickupOn("PickupSpike", cell.transform.position).GetComponent<NPickup.Pickup>().setItemVal(2);
+		Play.spawn("PickupFlagella", cell.transform.position);
+		Play.spawn("PickupSpike", cell.transform.position).GetComponent<NPickup.Pickup>().setItemVal(2);
 		Play.run(0.04f);
 		Assert.Equal(3, cell.getCounts().Items);
 

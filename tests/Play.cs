@@ -27,6 +27,13 @@ static class Play
 
 	public static void run(float seconds) { Engine.run(seconds); }
 
+	public static GameObject spawn(string prefab, Vector3 at)
+	{
+		var made = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(prefab));
+		made.transform.position = at;
+		return made;
+	}
+
 	public static void put(string name, float x, float y) { find(name).transform.position = new Vector3(x, y, 0); }
 
 	public static bool saw(string text) { return printed.Exists(line => line.Contains(text)); }
