@@ -31,25 +31,30 @@ public class eliminate_disease_win : MonoBehaviour
 		enemyCount += n;
 	}
 
+	public void countDown()
+	{
+		enemyCount--;
+		if (enemyCount == 0)
+		{
+			GetComponent<trigger_win>().win();
+		}
+	}
+
 	// The enemy counts down once, on whichever of cure or destruction comes first
 	void countEnemy(Cell enemy)
 	{
 		enemyCount++;
 		bool gone = false;
-		Cell.triggerdeli countDown = delegate()
+		Cell.triggerdeli once = delegate()
 		{
 			if (gone)
 			{
 				return;
 			}
 			gone = true;
-			enemyCount--;
-			if (enemyCount == 0)
-			{
-				GetComponent<trigger_win>().temp();
-			}
+			countDown();
 		};
-		enemy.onCure += countDown;
-		enemy.onDestroy += countDown;
+		enemy.onCure += once;
+		enemy.onDestroy += once;
 	}
 }

@@ -4,7 +4,13 @@ using NLevelGeneration;
 // Wins the level; sits on the LevelManager
 public class trigger_win : MonoBehaviour
 {
+	// Win checking for a virus made from an infected cell: it counts down like any counted enemy
 	public void temp()
+	{
+		GetComponent<eliminate_disease_win>().countDown();
+	}
+
+	public void win()
 	{
 		GetComponent<LevelTransition>().FadeOut(() =>
 		{

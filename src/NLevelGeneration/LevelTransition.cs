@@ -10,15 +10,23 @@ namespace NLevelGeneration
 	/// </summary>
 	public class LevelTransition : TransitionText
 	{
-		private const int fadeSteps = 20;
+		private delegate void alphaSetter(float alpha);
+		private bool ending;
 
 		IEnumerator Start()
 		{
 			return showMessages(startMessages, startWaitTimes);
 		}
 
+		// Runs the end sequence once, and ends the start messages if they still run
 		public void FadeOut(callbackFunc callback)
 		{
+			if (ending)
+			{
+				return;
+			}
+			ending = true;
+			StopAllCoroutines();
 			StartCoroutine(endLevel(callback));
 		}
 
@@ -30,10 +38,10 @@ namespace NLevelGeneration
 				yield return messages.Current;
 			}
 
-			for (int s = 1; s <= fadeSteps; s++)
+			IEnumerator cover = fade(setCoverAlpha, true);
+			while (cover.MoveNext())
 			{
-				yield return new WaitForSeconds(fadeTime / fadeSteps);
-				guiTexture.color = withAlpha(guiTexture.color, s / (float) fadeSteps);
+				yield return cover.Current;
 			}
 			callback();
 		}
@@ -46,19 +54,42 @@ namespace NLevelGeneration
 				guiText.text = messages[i];
 				guiText.color = withAlpha(guiText.color, 0);
 				yield return new WaitForSeconds(waitTimes[i]);
-				for (int s = 1; s <= fadeSteps; s++)
+				IEnumerator fadeIn = fade(setTextAlpha, true);
+				while (fadeIn.MoveNext())
 				{
-					yield return new WaitForSeconds(fadeTime / fadeSteps);
-					guiText.color = withAlpha(guiText.color, s / (float) fadeSteps);
+					yield return fadeIn.Current;
 				}
 
 				yield return new WaitForSeconds(waitTimes[i]);
-				for (int s = 1; s <= fadeSteps; s++)
+				IEnumerator fadeOut = fade(setTextAlpha, false);
+				while (fadeOut.MoveNext())
 				{
-					yield return new WaitForSeconds(fadeTime / fadeSteps);
-					guiText.color = withAlpha(guiText.color, 1 - s / (float) fadeSteps);
+					yield return fadeOut.Current;
 				}
 			}
+		}
+
+		// Sets the alpha each frame by the time that has passed, and ends on the frame nearest fadeTime
+		IEnumerator fade(alphaSetter setAlpha, bool fadeIn)
+		{
+			float start = Time.time;
+			while (Time.time - start < fadeTime - Time.deltaTime / 2)
+			{
+				yield return null;
+				float part = (Time.time - start) / fadeTime;
+				setAlpha(fadeIn ? part : 1 - part);
+			}
+			setAlpha(fadeIn ? 1 : 0);
+		}
+
+		void setTextAlpha(float alpha)
+		{
+			guiText.color = withAlpha(guiText.color, alpha);
+		}
+
+		void setCoverAlpha(float alpha)
+		{
+			guiTexture.color = withAlpha(guiTexture.color, alpha);
 		}
 
 		static Color withAlpha(Color c, float alpha)
