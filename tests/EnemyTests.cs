@@ -114,6 +114,20 @@ public class EnemyTests
 		Assert.Equal(3, Play.get<Cell>("BasicCell").getCurHealth());
 		Assert.True(Play.find("BasicCell").rigidbody2D.velocity.x > 0.5f);
 		Assert.True(Play.find("PlayerCell").rigidbody2D.velocity.x < -0.2f);
+
+		// A spike that passed through wall segments turns solid on the next cell and hurts it
+		for (float x = 11; x <= 13; x++)
+		{
+			Play.put("PlayerCell", x, 1.6f);
+			Play.run(0.04f);
+		}
+		Assert.True(spike.collider2D.isTrigger);
+		Play.put("PlayerCell", 12, -3);
+		Play.put("InterCell", spike.position.x + 0.6f, -3);
+		int health = Play.get<Cell>("InterCell").getCurHealth();
+		Play.run(0.1f);
+		Assert.False(spike.collider2D.isTrigger);
+		Assert.True(Play.get<Cell>("InterCell").getCurHealth() < health);
 	}
 
 	[Fact]

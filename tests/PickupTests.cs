@@ -54,10 +54,10 @@ public class PickupTests
 	}
 
 	[Fact]
-	public void ClickShootsCureBulletAlongHeading()
+	public void PlayerTurnsAwayFromTheMouseAndAClickShootsCureBulletAlongHeading()
 	{
 		Play.load("intro_8");
-		Engine.setMousePosition(0, 384);
+		Engine.setMousePosition(512, 760);
 		Play.put("PlayerCell", 10, 0);
 		Play.run(2);
 		var bullet = Object.FindObjectsOfType<NProjectile.CureBullet>();
@@ -72,6 +72,7 @@ public class PickupTests
 		Assert.Equal(4, v.magnitude, 2);
 		Assert.Equal(Mathf.Cos(heading), v.x / v.magnitude, 2);
 		Assert.Equal(Mathf.Sin(heading), v.y / v.magnitude, 2);
+		Assert.True(v.y < -3.9f, "shot down, away from the mouse above");
 	}
 
 	[Fact]

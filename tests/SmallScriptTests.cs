@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -45,6 +46,17 @@ public class SmallScriptTests
 		Play.run(1.5f);
 		Assert.Equal("menu", music.clip.name);
 		Assert.Single(Object.FindObjectsOfType<audiomanager>());
+	}
+
+	[Fact]
+	public void SecondAudioManagerInTheFirstSceneRemovesItselfBeforeStart()
+	{
+		string manager = "{\"name\": \"AudioManager\", \"components\": [{\"type\": \"audiomanager\", \"mainMenuBgm\": \"Audio/Music/menu\"}, {\"type\": \"AudioSource\"}]}";
+		File.WriteAllText(Path.Combine(System.AppContext.BaseDirectory, "scenes", "two_managers.json"), "[" + manager + ", " + manager + "]");
+		Play.load("two_managers");
+		Play.run(0.1f);
+		Assert.Single(Object.FindObjectsOfType<audiomanager>());
+		Assert.False(Play.saw("Exception"));
 	}
 
 	[Fact]

@@ -54,6 +54,7 @@ namespace UnityEngine
 		public static void loadLevel(int index)
 		{
 			loadLevel(index, false);
+			settle();
 		}
 
 		static void loadLevel(int index, bool sendLoaded)
@@ -89,7 +90,12 @@ namespace UnityEngine
 			update("OnGUI");
 			foreach (Coroutine c in coroutines.Where(c => c.atEndOfFrame).ToList()) resume(c);
 			Input.endFrame();
-			// Destruction, then a pending level load; what the new level's Awake destroys goes at once.
+			settle();
+		}
+
+		// Destruction, then a pending level load; what the new level's Awake destroys goes at once.
+		static void settle()
+		{
 			while (destroyQueue.Count > 0 || pendingLevel >= 0)
 			{
 				var batch = destroyQueue.Distinct().ToList();

@@ -115,7 +115,8 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
-		internal static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+		// Each touching pair, and whether it touches as a trigger
+		internal static Dictionary<(Collider2D, Collider2D), bool> touching = new Dictionary<(Collider2D, Collider2D), bool>();
 
 		static IEnumerable<Collider2D> colliders()
 		{
@@ -126,25 +127,32 @@ namespace UnityEngine
 		{
 			foreach (Rigidbody2D body in Engine.liveComponents().OfType<Rigidbody2D>().ToList()) body.step(Time.deltaTime);
 			var all = colliders().ToList();
-			var now = new HashSet<(Collider2D, Collider2D)>();
+			var now = new Dictionary<(Collider2D, Collider2D), bool>();
 			for (int i = 0; i < all.Count; i++)
 			{
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Rigidbody2D a = all[i].attachedRigidbody, b = all[j].attachedRigidbody;
 					if (a == b || !all[i].overlaps(all[j])) continue;
-					now.Add((all[i], all[j]));
+					now.Add((all[i], all[j]), all[i].isTrigger || all[j].isTrigger);
 				}
 			}
 			foreach (var pair in now)
 			{
-				bool trigger = pair.Item1.isTrigger || pair.Item2.isTrigger;
-				if (!touching.Contains(pair)) contact(pair, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D");
-				else if (trigger) contact(pair, "OnTriggerStay2D");
+				bool wasTrigger;
+				bool touched = touching.TryGetValue(pair.Key, out wasTrigger);
+				// A collider that turned trigger or solid ends its old contact and starts one of the new kind
+				if (touched && wasTrigger != pair.Value)
+				{
+					if (wasTrigger) contact(pair.Key, "OnTriggerExit2D");
+					touched = false;
+				}
+				if (!touched) contact(pair.Key, pair.Value ? "OnTriggerEnter2D" : "OnCollisionEnter2D");
+				else if (pair.Value) contact(pair.Key, "OnTriggerStay2D");
 			}
-			foreach (var pair in touching.Where(p => !now.Contains(p) && p.Item1 && p.Item2 && (p.Item1.isTrigger || p.Item2.isTrigger)).ToList())
+			foreach (var pair in touching.Where(p => !now.ContainsKey(p.Key) && p.Key.Item1 && p.Key.Item2 && p.Value).ToList())
 			{
-				contact(pair, "OnTriggerExit2D");
+				contact(pair.Key, "OnTriggerExit2D");
 			}
 			touching = now;
 		}
