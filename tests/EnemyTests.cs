@@ -188,7 +188,7 @@ public class EnemyTests
 	}
 
 	[Fact]
-	public void WhiteBloodCellHuntsTheNearestEnemyOnceActivated()
+	public void WhiteBloodCellWokenByThePlayerHuntsTheNearestEnemy()
 	{
 		Play.load("intro_8");
 		Play.run(0.5f);
@@ -196,8 +196,12 @@ public class EnemyTests
 		Transform white = Play.find("WhiteCell").transform, virus = Play.find("Virus").transform;
 		float before = Vector3.Distance(white.position, virus.position);
 
-		Play.put("PlayerCell", 52, 0);
+		Play.put("PlayerCell", 52.5f, -7);
+		Play.run(0.02f);
+		Assert.True(Play.field<bool>(white.GetComponent<NAIPersonalityFSM.AIWhiteBloodCell>(), "activated"));
+		Play.put("PlayerCell", 0, 0);
 		Play.run(0.1f);
+		Assert.False(Play.saw("Exception"));
 		Assert.Equal("AIWhiteBloodCellAttack", Play.state("WhiteCell"));
 		Assert.Same(virus.gameObject, Play.field<GameObject>(white.GetComponent<NAIPersonalityFSM.AIWhiteBloodCell>(), "target"));
 		Play.run(1.5f);

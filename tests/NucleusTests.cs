@@ -30,6 +30,7 @@ public class NucleusTests
 			var spring = nucleus.GetChild(i).GetComponent<SpringJoint2D>();
 			Assert.Equal(-0.5f, spring.anchor.y, 3);
 			Assert.Same(cell.rigidbody2D, spring.connectedBody);
+			Assert.Equal(nucleus.GetChild(0).localScale, nucleus.GetChild(i).localScale);
 		}
 	}
 }

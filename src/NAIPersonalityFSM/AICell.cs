@@ -278,13 +278,13 @@ namespace NAIPersonalityFSM
 
                 else 
                 {
-                    // Activation returns 1 immediately, entering attack in the same step, possibly
-                    // before any target has been chosen.
+                    // Activation only wakes the cell; the next step's search picks the target
+                    // before the attack is entered.
                     GameObject playerCell = GameObject.Find("PlayerCell");
                     if (cellDistance(playerCell) <= activeRadius)
                     {
                         activate();
-                        return 1;
+                        return 0;
                     }
                     return 0;
                 }

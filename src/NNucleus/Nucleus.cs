@@ -55,6 +55,7 @@ namespace NNucleus
 			HealthObjs[slot] = Instantiate(live) as GameObject;
 			HealthObjs[slot].transform.parent = this.transform;
 			HealthObjs[slot].transform.localPosition = new Vector2(0,0);
+			HealthObjs[slot].transform.localScale = live.transform.localScale;
 		}
 	}
 }
