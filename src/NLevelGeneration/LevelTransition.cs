@@ -53,18 +53,14 @@ namespace NLevelGeneration
 			{
 				guiText.text = messages[i];
 				guiText.color = withAlpha(guiText.color, 0);
-				yield return new WaitForSeconds(waitTimes[i]);
-				IEnumerator fadeIn = fade(setTextAlpha, true);
-				while (fadeIn.MoveNext())
+				foreach (bool fadeIn in new[] { true, false })
 				{
-					yield return fadeIn.Current;
-				}
-
-				yield return new WaitForSeconds(waitTimes[i]);
-				IEnumerator fadeOut = fade(setTextAlpha, false);
-				while (fadeOut.MoveNext())
-				{
-					yield return fadeOut.Current;
+					yield return new WaitForSeconds(waitTimes[i]);
+					IEnumerator textFade = fade(setTextAlpha, fadeIn);
+					while (textFade.MoveNext())
+					{
+						yield return textFade.Current;
+					}
 				}
 			}
 		}
