@@ -15,7 +15,7 @@ namespace NAIUtility{
 
             // Thrust is only applied while the speed is below the remaining distance to the
             // destination.
-            if(Mathf.Abs(angle-gameObject.transform.rotation.eulerAngles.z)-360f < 30f)
+            if(Mathf.Abs(Mathf.DeltaAngle(angle, gameObject.transform.rotation.eulerAngles.z)) < 30f)
                 AdjSpeed(gameObject, ((Vector2)gameObject.transform.position - destination).magnitude);
         }
 
@@ -25,7 +25,7 @@ namespace NAIUtility{
                     - gameObject.transform.position.x);
             Rotate(gameObject, angle); 
 
-            if(Mathf.Abs(angle - gameObject.transform.rotation.eulerAngles.z)-360f < 20f)
+            if(Mathf.Abs(Mathf.DeltaAngle(angle, gameObject.transform.rotation.eulerAngles.z)) < 20f)
                 AdjSpeed(gameObject, 9999f);
     	}
 

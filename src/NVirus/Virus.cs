@@ -136,7 +136,7 @@ namespace NVirus
 			if (targetNull)
 				mimDistance = infectRadius;
 			else
-				mimDistance = cellDistance(target);
+				mimDistance = Vector2.Distance (transform.position, target.transform.position);
 			// Non-player cells are stored for future and convenience reasons
 			foreach (NonPlayerCell npCell in npCells.Where(npCell => npCell != null))
 			{
@@ -172,9 +172,8 @@ namespace NVirus
 		{
 			float desiredAngle = 57.295776f * Mathf.Atan2(destination.y - transform.position.y,destination.x - transform.position.x);
 			virusRotate(desiredAngle); // Aim
-			// Subtracting 360 makes this hold for any heading difference under 390 degrees, so the
-			// virus drives almost whatever its facing.
-			if (Mathf.Abs(desiredAngle - transform.rotation.eulerAngles.z) - 360.0f < 30.0f) 
+			// The virus drives only while its heading is within 30 degrees of the destination.
+			if (Mathf.Abs(Mathf.DeltaAngle(desiredAngle, transform.rotation.eulerAngles.z)) < 30.0f) 
 			{
 				// Target speed shrinks with distance. Example: 20 units away gives 0.1 * 20 = 2.
 				virusAdjSpeed(0.1f * (((Vector2)transform.position) - destination).magnitude); // Straighten / Go (if facing correct direction)

@@ -150,6 +150,7 @@ namespace UnityEngine
 		public static float Clamp(float v, float min, float max) { return Math.Max(min, Math.Min(max, v)); }
 		public static float Clamp01(float v) { return Clamp(v, 0, 1); }
 		public static float Repeat(float t, float length) { return t - (float)Math.Floor(t / length) * length; }
+		public static float DeltaAngle(float current, float target) { return Repeat(target - current + 180, 360) - 180; }
 	}
 
 	public static class Random
