@@ -140,8 +140,11 @@ public class EnemyTests
 		Play.run(0.5f);
 		Assert.Equal("AIBehaviorStateDoNothing", Play.state("AggrCell"));
 
+		Play.find("AggrCell").transform.eulerAngles = new Vector3(0, 0, 180);
 		Play.put("PlayerCell", 37, -3);
-		Play.run(0.5f);
+		Play.run(0.3f);
+		Assert.True(Play.find("AggrCell").rigidbody2D.velocity.x >= 0, "no thrust while facing away");
+		Play.run(0.6f);
 		Assert.Equal("AIBehaviorStateAttack", Play.state("AggrCell"));
 		Assert.True(Play.find("AggrCell").transform.position.x > 34.1f);
 
@@ -157,8 +160,11 @@ public class EnemyTests
 	{
 		Play.load("intro_8");
 		Play.put("PlayerCell", 38, 0);
-		Play.run(1.5f);
-		Assert.NotEqual("AIBehaviorStateAttack", Play.state("InterCell"));
+		for (int step = 0; step < 75; step++)
+		{
+			Play.run(0.02f);
+			Assert.Equal("AIBehaviorStateEvading", Play.state("InterCell"));
+		}
 		Assert.True(Play.find("InterCell").transform.position.y < -3.3f);
 
 		Play.spawn("PickupSpike", Play.find("InterCell").transform.position);
@@ -206,6 +212,22 @@ public class EnemyTests
 		Assert.Same(virus.gameObject, Play.field<GameObject>(white.GetComponent<NAIPersonalityFSM.AIWhiteBloodCell>(), "target"));
 		Play.run(1.5f);
 		Assert.True(Vector3.Distance(white.position, virus.position) < before - 0.4f);
+	}
+
+	[Fact]
+	public void WhiteBloodCellWithNoEnemyNearKeepsChasingThePlayer()
+	{
+		Play.load("intro_8");
+		Play.run(0.1f);
+		foreach (var virus in Object.FindObjectsOfType<NVirus.Virus>()) Object.Destroy(virus.gameObject);
+		Play.put("PlayerCell", 52.5f, -7);
+		Play.run(0.02f);
+		Play.put("PlayerCell", 55, -7);
+		for (int step = 0; step < 25; step++)
+		{
+			Play.run(0.02f);
+			Assert.Equal("AIWhiteBloodCellAttack", Play.state("WhiteCell"));
+		}
 	}
 
 	[Fact]

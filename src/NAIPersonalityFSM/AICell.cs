@@ -134,14 +134,14 @@ namespace NAIPersonalityFSM
                 return 0;
             };
 
-            // Also true when spikes run out, so an attacking cell with no spikes leaves attack as
-            // well.
+            // Only distance counts, so an evading cell keeps evading while the player is in range;
+            // an attacking cell that runs out of spikes leaves attack by foundPlayerNoSpike.
             AICondition losePlayer = delegate()
             {
                 var playerCell = GameObject.Find("PlayerCell");
                 float dist =  Vector3.Distance(playerCell.transform.position, 
                     gameObject.transform.position) - gameObject.GetComponent<CircleCollider2D>().radius - playerCell.GetComponent<CircleCollider2D>().radius;
-                if (dist > sensoryRange || gameObject.GetComponent<NCell.Cell>().getCounts().Spikes < 1)
+                if (dist > sensoryRange)
                     return 1;
                 return 0;
             };
@@ -249,6 +249,7 @@ namespace NAIPersonalityFSM
                     Collider2D[] colliders = Physics2D.OverlapCircleAll(transform.position, sensoryRange);
                     float nearestDistance = sensoryRange;
                     float dist;
+                    target = null;
                     foreach (Collider2D coll in 
                             colliders.Where(
                                 coll => (coll.GetComponent<AIAggressive>() ||
@@ -266,8 +267,7 @@ namespace NAIPersonalityFSM
                             
                         }
                     }
-                    // target is kept from earlier calls, so this stays true even when no candidate
-                    // is in range now.
+                    // target is cleared above, so this is true only when a candidate is in range now.
                     if (target != null)
                     {
                         stateAttack.target(target);
@@ -290,8 +290,8 @@ namespace NAIPersonalityFSM
                 }
             };
 
-            // Unlike the search, the player is not a candidate here; any listed enemy at or nearer
-            // than the current target becomes the new target and keeps attack going.
+            // As in the search, the player is a candidate; any one at or nearer than the current
+            // target becomes the new target and keeps attack going.
             AICondition losePathogen = delegate()
             {
                 Collider2D[] colliders = Physics2D.OverlapCircleAll(transform.position, sensoryRange);
@@ -309,7 +309,8 @@ namespace NAIPersonalityFSM
                             coll => (coll.GetComponent<AIAggressive>() ||
                                      coll.GetComponent<AIEvasive>() ||
                                      coll.GetComponent<AIIntermediate>() ||
-                                     coll.GetComponent<NVirus.Virus>()))
+                                     coll.GetComponent<NVirus.Virus>() ||
+                                     coll.GetComponent<NPlayerCell.PlayerCell>()))
                 )
                     {
                     dist = Vector2.Distance(transform.position, coll.transform.position);
