@@ -73,6 +73,12 @@ public class PickupTests
 		Assert.Equal(Mathf.Cos(heading), v.x / v.magnitude, 2);
 		Assert.Equal(Mathf.Sin(heading), v.y / v.magnitude, 2);
 		Assert.True(v.y < -3.9f, "shot down, away from the mouse above");
+
+		Engine.setMouseButton(0, false);
+		Play.run(0.02f);
+		Engine.setMouseButton(0, true);
+		Play.run(0.02f);
+		Assert.Single(Object.FindObjectsOfType<NProjectile.CureBullet>());
 	}
 
 	[Fact]

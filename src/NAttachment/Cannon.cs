@@ -17,6 +17,8 @@ namespace NAttachment
         }
         public override void fire()
         {
+            if (cooldown > 0)
+                return;
             // The shot spawns at the collider's edge along the cannon's own facing, using half of
             // size.x for the x offset and half of size.y for the y offset.
             var bullet = Instantiate(Resources.Load("CureBullet")) as GameObject;
