@@ -18,7 +18,7 @@ public class WallSpikifier : WallConverter {
 
   // add appropriate Adhesive scripts and child sprites to spikify the wall
   protected void applySpikes () {
-    int count = 0;
+    int count = -1;
     foreach (GameObject seg in wallSegments)
     {
       count++;
@@ -31,7 +31,7 @@ public class WallSpikifier : WallConverter {
       // Points back to the WallSpikifier on this same object.
       newSeg.parentScript = gameObject.GetComponent <WallSpikifier>();
       float size = seg.GetComponent <BoxCollider2D> ().size.x;
-      float rot  = seg.transform.rotation.z;
+      float rot  = seg.transform.eulerAngles.z * Mathf.Deg2Rad;
       #endregion
 
       #region create spike children on the wall
@@ -49,8 +49,8 @@ public class WallSpikifier : WallConverter {
         spikeSprite.transform.position = new Vector3(seg.transform.position.x, seg.transform.position.y, -2)
                                        + (size/3*i)*new Vector3 (Mathf.Cos(rot),Mathf.Sin(rot),0);
         spikeSprite.transform.localEulerAngles = new Vector3 (0, 0, 90);
-        // Random.value lies in [0, 1], so the scale runs from 0.5 to 1.
-        float scale = 0.5f + 0.5f * Random.value;
+        // Random.value lies in [0, 1], so the scale runs from 0.5 to 1 times the end taper.
+        float scale = scaleFactor * (0.5f + 0.5f * Random.value);
         spikeSprite.transform.localScale = new Vector3 (scale, scale, scale);
         // Rescales the local position from the placement above by the same factor and sets local y
         // to 0.2 times it. For example, scale 0.75 gives y = 0.15.

@@ -34,7 +34,7 @@ public class WallSpringifier : WallConverter {
     }
   }
   protected override void applyParticles () {
-    int count = 0;
+    int count = -1;
     foreach (GameObject seg in wallSegments) {
       count++;
       // An existing SpringyWall means two springifiers overlap. This is reported as an error and
@@ -50,7 +50,7 @@ public class WallSpringifier : WallConverter {
       seg.GetComponent <SpringyWall>().launchSpeed    = launchSpeed;
       seg.GetComponent <SpringyWall> ().springifier = this.gameObject;
       float size = seg.GetComponent <BoxCollider2D>().size.x;
-      float rot  = seg.transform.rotation.z;
+      float rot  = seg.transform.eulerAngles.z * Mathf.Deg2Rad;
 
       #endregion
 
@@ -64,6 +64,7 @@ public class WallSpringifier : WallConverter {
         GameObject SpringEmitter = Instantiate(Resources.Load ("SpringEmitter")) as GameObject;
         SpringEmitter.name       = "SpringEmitter";
         SpringEmitter.transform.parent = seg.transform;
+        SpringEmitter.particleSystem.startSize = SpringEmitter.particleSystem.startSize * scale;
         // Emitters are spaced at 0, 1/3 and 2/3 of the collider width along the segment, at z =
         // -2.
         SpringEmitter.transform.position    = new Vector3 (seg.transform.position.x, seg.transform.position.y, -2)

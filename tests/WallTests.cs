@@ -12,6 +12,7 @@ public class WallTests
 	public void ConvertersChangeTheSegmentsInTheirRange()
 	{
 		Play.load("intro_8");
+		segment("TopWall/Seg30").eulerAngles = new Vector3(0, 0, 90);
 		Play.run(0.02f);
 		foreach (string seg in new[] { "TopWall/Seg2", "TopWall/Seg3", "TopWall/Seg4" })
 		{
@@ -19,6 +20,9 @@ public class WallTests
 			Assert.Equal(new[] { "WallSpikeSprite", "WallSpikeSprite", "WallSpikeSprite" }, children(seg));
 		}
 		Assert.Equal(new[] { "SpringEmitter", "SpringEmitter", "SpringEmitter" }, children("TopWall/Seg30"));
+		Vector3 last = segment("TopWall/Seg30").GetChild(2).position;
+		Assert.Equal(30, last.x, 3);
+		Assert.Equal(2, last.y, 3);
 		Assert.Equal(6f, segment("TopWall/Seg30").GetComponent<SpringyWall>().launchSpeed);
 		Assert.Equal(new[] { "DiseaseEmitter" }, children("BottomWall/Seg47"));
 		Assert.Equal(3f, segment("BottomWall/Seg47").GetComponent<NDisease.DiseaseWall>().minVelocity);

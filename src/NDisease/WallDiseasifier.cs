@@ -32,7 +32,7 @@ namespace NDisease {
         newSeg.minVelocity = minVelocity;
         newSeg.cureVal = cureVal;
         float size = seg.GetComponent <BoxCollider2D> ().size.x;
-        float rot  = seg.transform.rotation.z;
+        float rot  = seg.transform.eulerAngles.z * Mathf.Deg2Rad;
         #endregion
 
         #region create a disease emitter on the wall
