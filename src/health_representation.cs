@@ -15,9 +15,9 @@ public class health_representation : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Runs once, the first time the class is used, and fills the shared sprite array.
+	/// Fills the shared sprite array when the object wakes.
 	/// </summary>
-	static health_representation ()
+	void Awake ()
 	{
 		white_blood_cell_health = Resources.LoadAll<Sprite> ("Sprites/white-blood-cell-health");
 	}

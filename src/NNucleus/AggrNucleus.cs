@@ -47,9 +47,9 @@ namespace NNucleus
 			int size = cell.getCurHealth();
 			for (int i = 0; i < size; ++i)
 			{
-				// Integer division: 360/size is truncated before multiplying. Example: size 7
-				// gives steps of 51 degrees, leaving a 3 degree gap. Size 0 skips the loop.
-				HealthObjs[i].transform.localEulerAngles = new Vector3 (0, 0, -90+360/size*i);
+				// Steps of 360/size degrees. Example: size 7 gives steps of about 51.4 degrees.
+				// Size 0 skips the loop.
+				HealthObjs[i].transform.localEulerAngles = new Vector3 (0, 0, -90+360f/size*i);
 				// Caps scale at origVec so the size-1 doubling doesn't carry over once health
 				// rises.
 				if (HealthObjs[i].transform.localScale.magnitude > origVec.magnitude) HealthObjs[i].transform.localScale = origVec;

@@ -45,8 +45,8 @@ namespace NNucleus
             int size = cell.getCurHealth();
 			for (int i = 0; i < size; ++i)
 			{
-				// Integer division truncates the step angle; size 3 gives 120 degrees.
-				HealthObjs[i].transform.localEulerAngles = new Vector3 (0, 0, -90+360/size*i);
+				// Steps of 360/size degrees; size 3 gives 120 degrees.
+				HealthObjs[i].transform.localEulerAngles = new Vector3 (0, 0, -90+360f/size*i);
 				if (HealthObjs[i].transform.localScale.magnitude > origVec.magnitude) HealthObjs[i].transform.localScale = origVec;
 				HealthObjs[i].rigidbody2D.GetComponent<SpringJoint2D>().connectedBody = cell.rigidbody2D;
 				HealthObjs[i].rigidbody2D.GetComponent<SpringJoint2D>().anchor = new Vector2(0, -((size-1)/100.0f+0.48f));

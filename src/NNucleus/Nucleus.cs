@@ -32,7 +32,7 @@ namespace NNucleus
 			int size = cell.getCurHealth();
 			for (int i = 0; i < size; ++i)
 			{
-				HealthObjs[i].transform.localEulerAngles = new Vector3 (0, 0, -90+360/size*i);
+				HealthObjs[i].transform.localEulerAngles = new Vector3 (0, 0, -90+360f/size*i);
 				SpringJoint2D spring = HealthObjs[i].GetComponent<SpringJoint2D>();
 				spring.connectedBody = cell.rigidbody2D;
 				spring.anchor = new Vector2(0, -((size-1)/100.0f+0.48f));
