@@ -160,11 +160,7 @@ public class EnemyTests
 	{
 		Play.load("intro_8");
 		Play.put("PlayerCell", 38, 0);
-		for (int step = 0; step < 75; step++)
-		{
-			Play.run(0.02f);
-			Assert.Equal("AIBehaviorStateEvading", Play.state("InterCell"));
-		}
+		Play.staysIn("InterCell", "AIBehaviorStateEvading", 75);
 		Assert.True(Play.find("InterCell").transform.position.y < -3.3f);
 
 		Play.spawn("PickupSpike", Play.find("InterCell").transform.position);
@@ -223,11 +219,7 @@ public class EnemyTests
 		Play.put("PlayerCell", 52.5f, -7);
 		Play.run(0.02f);
 		Play.put("PlayerCell", 55, -7);
-		for (int step = 0; step < 25; step++)
-		{
-			Play.run(0.02f);
-			Assert.Equal("AIWhiteBloodCellAttack", Play.state("WhiteCell"));
-		}
+		Play.staysIn("WhiteCell", "AIWhiteBloodCellAttack", 25);
 	}
 
 	[Fact]

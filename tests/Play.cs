@@ -52,4 +52,14 @@ static class Play
 	public static int shield(NCell.Cell cell) { return field<NCell.Shield>(cell, "CShield").cur; }
 
 	public static string state(string cell) { return field<object>(get<NAIPersonalityFSM.AIPersonalityFSM>(cell), "currentBehaviorState").GetType().Name; }
+
+	// Runs the given number of physics steps, checking the cell's state after each one.
+	public static void staysIn(string cell, string expected, int steps)
+	{
+		for (int step = 0; step < steps; step++)
+		{
+			run(0.02f);
+			Assert.Equal(expected, state(cell));
+		}
+	}
 }
