@@ -314,16 +314,16 @@ namespace NCell
 					// Attachments are children of the cell, so a local scale of 2/curScale keeps
 					// their world scale at 2. Only spikes and flagella are moved back to the rim.
 					// Cannons keep their local offset.
-					if((((UnityEngine.Component)cellItems[i]).tag == "Spike") || (((UnityEngine.Component)cellItems[i]).tag == "Flagella"))
+					if((cellItems[i].tag == "Spike") || (cellItems[i].tag == "Flagella"))
 					{
-						((UnityEngine.Component)cellItems[i]).transform.localScale = new Vector2(2 / curScale, 2 / curScale);
+						cellItems[i].transform.localScale = new Vector2(2 / curScale, 2 / curScale);
 						// The offset along the item's own z angle is the rim radius plus half the
 						// collider, divided by curScale to turn it into local space. For example,
 						// curScale 1, extents 0.5, collider width 0.5 and item scale 2 give a
 						// radius of 0.5 + 0.5 = 1.0.
-						xDiff = Mathf.Cos(((UnityEngine.Component)cellItems[i]).transform.localRotation.eulerAngles.z * Mathf.PI / 180) * ((nucSize * curScale) + (((UnityEngine.Component)cellItems[i]).gameObject.GetComponent<BoxCollider2D>().size.x * ((UnityEngine.Component)cellItems[i]).transform.localScale.x / 2)) * (1 / curScale);
-						yDiff = Mathf.Sin(((UnityEngine.Component)cellItems[i]).transform.localRotation.eulerAngles.z * Mathf.PI / 180) * ((nucSize * curScale) + (((UnityEngine.Component)cellItems[i]).gameObject.GetComponent<BoxCollider2D>().size.y * ((UnityEngine.Component)cellItems[i]).transform.localScale.y / 2)) * (1 / curScale);
-						((UnityEngine.Component)cellItems[i]).transform.localPosition = new Vector2(xDiff, yDiff);
+						xDiff = Mathf.Cos(cellItems[i].transform.localRotation.eulerAngles.z * Mathf.PI / 180) * ((nucSize * curScale) + (cellItems[i].gameObject.GetComponent<BoxCollider2D>().size.x * cellItems[i].transform.localScale.x / 2)) * (1 / curScale);
+						yDiff = Mathf.Sin(cellItems[i].transform.localRotation.eulerAngles.z * Mathf.PI / 180) * ((nucSize * curScale) + (cellItems[i].gameObject.GetComponent<BoxCollider2D>().size.y * cellItems[i].transform.localScale.y / 2)) * (1 / curScale);
+						cellItems[i].transform.localPosition = new Vector2(xDiff, yDiff);
 					}
 				}
 				
@@ -410,7 +410,7 @@ namespace NCell
 			
 			for (int i = 0; i < numSteps; i++){
 				wall.renderer.material.SetColor("_TintColor", Color.Lerp(color, initcolor, i/(float)numSteps));
-				yield return new WaitForSeconds(seconds/(float)numSteps);
+				yield return new WaitForSeconds(seconds/numSteps);
 				
 			}	
 			wall.renderer.material.SetColor("_TintColor", initcolor);
@@ -510,12 +510,12 @@ namespace NCell
 				// Update positions of cell's attachments
 				for(int i = 0; i < CCounts.Items; i++) 
 				{
-					if((((UnityEngine.Component)cellItems[i]).tag == "Spike") || (((UnityEngine.Component)cellItems[i]).tag == "Flagella")) 
+					if((cellItems[i].tag == "Spike") || (cellItems[i].tag == "Flagella")) 
 					{
-						((UnityEngine.Component)cellItems[i]).transform.localScale = new Vector2(2 / curScale, 2 / curScale);
-						xDiff = Mathf.Cos(((UnityEngine.Component)cellItems[i]).transform.localRotation.eulerAngles.z * Mathf.PI / 180) * ((nucSize * curScale) + (((UnityEngine.Component)cellItems[i]).gameObject.GetComponent<BoxCollider2D>().size.x * ((UnityEngine.Component)cellItems[i]).transform.localScale.x / 2)) * (1 / curScale);
-						yDiff = Mathf.Sin(((UnityEngine.Component)cellItems[i]).transform.localRotation.eulerAngles.z * Mathf.PI / 180) * ((nucSize * curScale) + (((UnityEngine.Component)cellItems[i]).gameObject.GetComponent<BoxCollider2D>().size.y * ((UnityEngine.Component)cellItems[i]).transform.localScale.y / 2)) * (1 / curScale);
-						((UnityEngine.Component)cellItems[i]).transform.localPosition = new Vector2(xDiff, yDiff);
+						cellItems[i].transform.localScale = new Vector2(2 / curScale, 2 / curScale);
+						xDiff = Mathf.Cos(cellItems[i].transform.localRotation.eulerAngles.z * Mathf.PI / 180) * ((nucSize * curScale) + (cellItems[i].gameObject.GetComponent<BoxCollider2D>().size.x * cellItems[i].transform.localScale.x / 2)) * (1 / curScale);
+						yDiff = Mathf.Sin(cellItems[i].transform.localRotation.eulerAngles.z * Mathf.PI / 180) * ((nucSize * curScale) + (cellItems[i].gameObject.GetComponent<BoxCollider2D>().size.y * cellItems[i].transform.localScale.y / 2)) * (1 / curScale);
+						cellItems[i].transform.localPosition = new Vector2(xDiff, yDiff);
 					}
 				}
 				

@@ -132,7 +132,7 @@ namespace NNonPlayerCell
 				return;
 			}
 			// Cell itself is hardcoded to start with "Wall" as variable name
-			((Transform)(transform.Find("Wall"))).GetComponent<MeshRenderer>().material = newMaterial;
+			transform.Find("Wall").GetComponent<MeshRenderer>().material = newMaterial;
 			for (int i = 0; i < (nucleus.childCount); i++)
 			{
 				nucleus.GetChild(i).GetComponent<SpriteRenderer>().sprite = newSprite;

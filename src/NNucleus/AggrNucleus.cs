@@ -33,7 +33,7 @@ namespace NNucleus
 			{
 				HealthObjs[i] = Instantiate(Resources.Load("AggressiveHealth")) as GameObject;
 				HealthObjs[i].transform.parent = this.transform;
-				HealthObjs[i].transform.localPosition = (Vector2) new Vector2(0,0);
+				HealthObjs[i].transform.localPosition = new Vector2(0,0);
 			}
 			adjustHealthObjs();
 			this.transform.localPosition = new Vector2(0,0);
@@ -63,7 +63,7 @@ namespace NNucleus
 			{
 				HealthObjs[0].transform.localScale *= 2;
 				HealthObjs[0].rigidbody2D.GetComponent<SpringJoint2D>().connectedBody = cell.rigidbody2D;
-				HealthObjs[0].transform.localPosition = (Vector2) new Vector2(0,0);
+				HealthObjs[0].transform.localPosition = new Vector2(0,0);
 				HealthObjs[0].rigidbody2D.GetComponent<SpringJoint2D>().anchor = new Vector2(0, 0);
 			}
 		}
