@@ -102,8 +102,7 @@ namespace NVirus
 						// Particle speed is set so particles reach the target in one lifetime.
 						// Example: a distance of 6 with lifetime 2 gives speed 3.
 						pSys.startSpeed = Vector2.Distance(transform.position, target.transform.position) / pSys.startLifetime; // Targeting system that changes particle velocity based on distance between virus and target
-						// 57.295776 converts radians to degrees.
-						pSys.transform.eulerAngles = new Vector3 (57.295776f * -Mathf.Atan2(target.transform.position.y - transform.position.y,target.transform.position.x - transform.position.x),90,0); // Lock onto target
+						pSys.transform.eulerAngles = new Vector3 (Mathf.Rad2Deg * -Mathf.Atan2(target.transform.position.y - transform.position.y,target.transform.position.x - transform.position.x),90,0); // Lock onto target
 						target.virusInfect(infectRate); // Fixed virus infect rate
 					}
 				}
@@ -170,7 +169,7 @@ namespace NVirus
 		/// <param name="destination">Destination.</param>
 		private void virusMoveTo(Vector2 destination)
 		{
-			float desiredAngle = 57.295776f * Mathf.Atan2(destination.y - transform.position.y,destination.x - transform.position.x);
+			float desiredAngle = Mathf.Rad2Deg * Mathf.Atan2(destination.y - transform.position.y,destination.x - transform.position.x);
 			virusRotate(desiredAngle); // Aim
 			// The virus drives only while its heading is within 30 degrees of the destination.
 			if (Mathf.Abs(Mathf.DeltaAngle(desiredAngle, transform.rotation.eulerAngles.z)) < 30.0f) 
@@ -219,7 +218,7 @@ namespace NVirus
 		/// <param name="target">Target object</param>
 		private void virusRotate(Transform target)
 		{
-			float angle = 57.295776f * Mathf.Atan2(target.position.y - transform.position.y,target.position.x - transform.position.x);
+			float angle = Mathf.Rad2Deg * Mathf.Atan2(target.position.y - transform.position.y,target.position.x - transform.position.x);
 			virusRotate(angle);
 		}
 
