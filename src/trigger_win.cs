@@ -5,7 +5,7 @@ using NLevelGeneration;
 public class trigger_win : MonoBehaviour
 {
 	// Win checking for a virus made from an infected cell: it counts down like any counted enemy
-	public void temp()
+	public void checkWin()
 	{
 		GetComponent<eliminate_disease_win>().countDown();
 	}

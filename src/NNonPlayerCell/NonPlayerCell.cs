@@ -238,7 +238,7 @@ namespace NNonPlayerCell
 			vCell.setBouncebackThis(bouncebackThiscell);
 			vCell.setBouncebackOther(bouncebackOthercell);
 			vCell.activate(); 
-			vCell.onDestroy = GameObject.Find ("LevelManager").GetComponent<trigger_win>().temp; // Win checking
+			vCell.onDestroy = GameObject.Find ("LevelManager").GetComponent<trigger_win>().checkWin; // Win checking
 			name = "Virus";
 			// Removes the health objects under the nucleus found in Start; a fat cell never set
 			// this field.

@@ -35,10 +35,10 @@ namespace NPlayerCell
 			// Projects the mouse onto the z = 0 plane; if the ray misses, the line ends at the
 			// origin.
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-			Plane gamePlan = new Plane(Vector3.forward, Vector3.zero);
+			Plane gamePlane = new Plane(Vector3.forward, Vector3.zero);
 			float projectDistance;
 			Vector3 mousePos = Vector3.zero;
-			if (gamePlan.Raycast(ray, out projectDistance))
+			if (gamePlane.Raycast(ray, out projectDistance))
 			{
 				mousePos = ray.GetPoint(projectDistance);
 			}

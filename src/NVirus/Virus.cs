@@ -131,18 +131,18 @@ namespace NVirus
 		private void searchCells(bool targetNull)
 		{
 			float distance;
-			float mimDistance;
+			float minDistance;
 			if (targetNull)
-				mimDistance = infectRadius;
+				minDistance = infectRadius;
 			else
-				mimDistance = Vector2.Distance (transform.position, target.transform.position);
+				minDistance = Vector2.Distance (transform.position, target.transform.position);
 			// Non-player cells are stored for future and convenience reasons
 			foreach (NonPlayerCell npCell in npCells.Where(npCell => npCell != null))
 			{
 				distance = Vector2.Distance (transform.position, npCell.transform.position);
-				if (distance <= mimDistance)
+				if (distance <= minDistance)
 				{
-					mimDistance = distance;
+					minDistance = distance;
 					target = npCell;
 				}
 			}
